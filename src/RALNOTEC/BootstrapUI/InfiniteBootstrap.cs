@@ -4,6 +4,8 @@ using System.Windows.Threading;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using BrareTra.RALNOTEC.BootstrapUI.Strategies;
 
+[assembly: BootstrapperApplication(typeof(BrareTra.RALNOTEC.BootstrapUI.InfiniteBootstrap))]
+
 namespace BrareTra.RALNOTEC.BootstrapUI
 {
     /// <summary>
@@ -159,6 +161,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI
             if (this.Engine.StringVariables.Contains("PAExistingInstallDir") == true)
             {
                 _installConfig.InstallFolder = this.Engine.StringVariables["PAExistingInstallDir"];
+                _installConfig.ExistingInstallFolder = true;
             }
 
             if (this.Engine.StringVariables.Contains("PAClientUrl") == true)

@@ -42,6 +42,13 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
             {
                 Executing = true;
                 RegisterProgressEvents();                
+                // The wizard's choices reach the bundle's packages through the engine variables.
+                _bootstrap.Engine.StringVariables["InstallFolder"] = _installConfig.InstallFolder;
+                _bootstrap.Engine.StringVariables["PAClientUrl"] = _installConfig.ClientUrl;
+                _bootstrap.Engine.NumericVariables["PAWebHttpPort"] = _installConfig.IISOptions.HttpPort;
+                _bootstrap.Engine.NumericVariables["PAWebSslPort"] = _installConfig.IISOptions.SSLPort;
+                _bootstrap.Engine.StringVariables["MFPRegion"] = _installConfig.MFPRegion;
+                _bootstrap.Engine.StringVariables["ServerAddress"] = _installConfig.ServerAddress;
                 // Planning is asynchronous; the engine's later events drive the rest of the run,
                 // which relies on a plan-complete handler calling Apply.
                 _bootstrap.Engine.Plan(LaunchAction.Install);
@@ -130,7 +137,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
         {
             UnregisterProgressEvents();
 
-            if (e.Restart == ApplyRestart.RestartRequired || e.Restart == ApplyRestart.RestartRequested)
+            if (e.Restart == ApplyRestart.RestartRequired || e.Restart == ApplyRestart.RestartInitiated)
             {
                 string mesg;
                 // A restart after the web package means the install is finished; a restart earlier

@@ -57,7 +57,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
             // attached, so planning again applies again.
             _bootstrap.ApplyComplete -= DoApplyComplete;
 
-            if (e.Restart == ApplyRestart.RestartRequired || e.Restart == ApplyRestart.RestartRequested)
+            if (e.Restart == ApplyRestart.RestartRequired || e.Restart == ApplyRestart.RestartInitiated)
             {
                 string mesg;
                 mesg = Resources.Uninstall.RebootDoneMesg;
