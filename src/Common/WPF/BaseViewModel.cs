@@ -224,8 +224,8 @@ namespace BrareTra.Common.WPF
 
         public bool HasErrors
         {
-            // Counts properties that have an entry in the dictionary.
-            get { return _validationErrors.Count > 0; }
+            // A property whose value is valid keeps an empty entry, so only entries with errors count.
+            get { return _validationErrors.Values.Any(errors => errors.Count > 0); }
         }
 
         #endregion

@@ -27,8 +27,8 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
         }
 
         /// <summary>
-        /// Ports equal as text are rejected. Once validation passes, each value is within 1 to
-        /// 65535, so the conversion to ushort cannot overflow.
+        /// Equal port numbers are rejected. Once validation passes, each value is a number within
+        /// 1 to 65535, so the conversion to ushort cannot fail.
         /// </summary>
         public override bool Validate()
         {
@@ -38,7 +38,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
             {
                 ShowMessage(Resources.SetHTTPPorts.InvalidPort, System.Windows.MessageBoxButton.OK);
             }
-            else if (HttpPort == SSLPort)
+            else if (Convert.ToUInt16(HttpPort) == Convert.ToUInt16(SSLPort))
             {
                   ShowMessage(Resources.SetHTTPPorts.InvalidDuplicatePort, System.Windows.MessageBoxButton.OK);
             }
@@ -52,10 +52,10 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
             return result;
         }
 
-        [Range(1, 65535)]
+        [Required, Range(1, 65535)]
         public string HttpPort { get; set; }
 
-        [Range(1,65535)]
+        [Required, Range(1,65535)]
         public string SSLPort {get; set; }
 
         

@@ -30,9 +30,9 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
             }
             else
             {
-                // When no address is stored, the first adapter is taken; with no qualifying
-                // adapters this index throws.
-                SelectedAdapter = _adapters[0];
+                // When no address is stored, the first adapter is taken, or none when there is no
+                // qualifying adapter.
+                SelectedAdapter = _adapters.FirstOrDefault();
             }
 
             this.UseHostName = config.UseServerHostName;
