@@ -15,10 +15,15 @@ namespace BrareTra.RALNOTEC.BootstrapUI.Tests
             return listener;
         }
 
+        static ushort Port(TcpListener listener)
+        {
+            return (ushort)((IPEndPoint)listener.LocalEndpoint).Port;
+        }
+
         static ushort FreePort()
         {
             TcpListener listener = Listen(0);
-            var port = (ushort)((IPEndPoint)listener.LocalEndpoint).Port;
+            ushort port = Port(listener);
             listener.Stop();
             return port;
         }
@@ -77,7 +82,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI.Tests
             try
             {
                 var config = new InstallerConfig { ExistingWebInstall = true };
-                config.IISOptions.HttpPort = (ushort)((IPEndPoint)held.LocalEndpoint).Port;
+                config.IISOptions.HttpPort = Port(held);
                 config.PreviousConfig = config.Copy();
 
                 InstallWindowViewModel wizard = Wizard(config);
@@ -100,7 +105,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI.Tests
             try
             {
                 var config = new InstallerConfig { InstallFolder = @"C:\Infinite\" };
-                var heldPort = (ushort)((IPEndPoint)held.LocalEndpoint).Port;
+                ushort heldPort = Port(held);
                 config.IISOptions.HttpPort = heldPort;
                 config.IISOptions.SSLPort = FreePort();
 
