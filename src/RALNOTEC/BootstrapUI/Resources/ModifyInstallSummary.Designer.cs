@@ -48,7 +48,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to This product is already installed with the settings below. To change them, uninstall it first and then install it again..
+        ///   Looks up a localized string similar to This product is already installed. To change its settings, uninstall it first and then install it again..
         /// </summary>
         public static string Instructions {
             get {
