@@ -71,6 +71,25 @@ namespace BrareTra.RALNOTEC.BootstrapUI.Tests
         }
 
         [Fact]
+        public void AttachedPayloadsAreResolvedFromTheOriginalBundle()
+        {
+            // Longer than the 80 characters BootstrapperCore asks for first, so the engine answers more data once.
+            const string bundle = @"C:\ProgramData\Package Cache\{6F1E7C4A-2B3D-4E5F-8A9B-0C1D2E3F4A5B}\BrareTraInfiniteSetup.exe";
+            var engine = new TestEngine();
+            engine.Strings["WixBundleOriginalSource"] = bundle;
+            InfiniteBootstrap bootstrapper = engine.CreateBootstrapper();
+            // Run attaches this handler; Run itself needs Burn's detection and WPF.
+            bootstrapper.ResolveSource += (EventHandler<ResolveSourceEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ResolveSourceEventArgs>), bootstrapper, "DoResolveSource");
+            IBootstrapperApplication application = bootstrapper;
+
+            Assert.Equal(Result.None, application.OnResolveSource("WebInstaller", "WebInstaller.msi", @"C:\Temp\WebInstaller.msi", null));
+            Assert.Empty(engine.LocalSources);
+
+            Assert.Equal(Result.Retry, application.OnResolveSource("WixAttachedContainer", "IISSetup.msi", @"C:\Temp\IISSetup.msi", null));
+            Assert.Equal(("WixAttachedContainer", "IISSetup.msi", bundle), Assert.Single(engine.LocalSources));
+        }
+
+        [Fact]
         public void UninstallPlansAppliesOnPlanCompleteAndKeepsTheWindowOpen()
         {
             var engine = new TestEngine();
