@@ -79,6 +79,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI.Tests
 
             model.Name = "Ada";
             Assert.False(model.HasErrors);
+            Assert.Null(model.GetErrors("Name"));
             Assert.Empty(model.CurrentErrors);
 
             model.NoteTooLong = true;

@@ -89,7 +89,8 @@ namespace BrareTra.Common.WPF
                     .Where(validationAttribute => !validationAttribute.IsValid(newValue))
                     .Select(validationAttribute => validationAttribute.FormatErrorMessage(string.Empty)).ToList();
                 changeValid = errors.Count ==0;
-                _validationErrors.Add(propertyName, errors);
+                if (!changeValid)
+                    _validationErrors.Add(propertyName, errors);
                 UpdateObservableErrors();
                 // The error list and ErrorsChanged are updated before PropertyChanged, which also
                 // marks the model dirty.
@@ -224,8 +225,8 @@ namespace BrareTra.Common.WPF
 
         public bool HasErrors
         {
-            // A property whose value is valid keeps an empty entry, so only entries with errors count.
-            get { return _validationErrors.Values.Any(errors => errors.Count > 0); }
+            // Counts properties that have an entry in the dictionary.
+            get { return _validationErrors.Count > 0; }
         }
 
         #endregion
