@@ -62,6 +62,13 @@ namespace BrareTra.RALNOTEC.BootstrapUI.Tests
             Assert.True(page.Validate());
             Assert.False(config.UseServerHostName);
             Assert.Equal("192.0.2.30", config.ServerAddress);
+
+            var stored = new InstallerConfig { ServerAddress = Environment.MachineName };
+            var storedPage = new SetServerIPAddressViewModel(stored, null);
+            storedPage.UseIPAddress = true;
+            Assert.Null(storedPage.SelectedAdapter);
+            Assert.False(storedPage.Validate());
+            Assert.Equal(Environment.MachineName, stored.ServerAddress);
         }
 
         [Fact]

@@ -86,10 +86,15 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
         }
 
         /// <summary>
-        /// With the host name option, the machine name is stored in place of an address.
+        /// With the host name option, the machine name is stored in place of an address; the IP
+        /// address option needs a chosen adapter.
         /// </summary>
         public override bool Validate()
         {
+            if (!UseHostName && SelectedAdapter == null)
+            {
+                return false;
+            }
             _installConfig.UseServerHostName = UseHostName;
             if (!UseHostName)
             {
