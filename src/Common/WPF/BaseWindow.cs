@@ -50,8 +50,10 @@ namespace BrareTra.Common.WPF
             };
 
             viewModel.RequestClose += closer;
-            // Blocks until the dialog window closes.
-            return window.ShowDialog().Value;
+            // Blocks until the dialog window closes; its close handler goes with it.
+            bool result = window.ShowDialog().Value;
+            viewModel.RequestClose -= closer;
+            return result;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

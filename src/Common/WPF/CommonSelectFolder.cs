@@ -17,24 +17,25 @@ namespace BrareTra.Common.WPF
 
         public bool ShowDialog(string startPath = "", string description = "")
         {
-            var aDialog = new FolderBrowserDialog();
-
-            // With MyComputer as the root the user can browse every drive.
-            aDialog.RootFolder = Environment.SpecialFolder.MyComputer;
-            aDialog.ShowNewFolderButton = true;
-
-            aDialog.Description = description;
-
-            aDialog.SelectedPath = startPath;
-
-            if (aDialog.ShowDialog() == DialogResult.OK)
+            using (var aDialog = new FolderBrowserDialog())
             {
-                // Updated only on OK, so a cancel keeps the previous selection; before the first
-                // success it stays empty.
-                _selectedFolder = aDialog.SelectedPath;
-                return true;
+                // With MyComputer as the root the user can browse every drive.
+                aDialog.RootFolder = Environment.SpecialFolder.MyComputer;
+                aDialog.ShowNewFolderButton = true;
+
+                aDialog.Description = description;
+
+                aDialog.SelectedPath = startPath;
+
+                if (aDialog.ShowDialog() == DialogResult.OK)
+                {
+                    // Updated only on OK, so a cancel keeps the previous selection; before the first
+                    // success it stays empty.
+                    _selectedFolder = aDialog.SelectedPath;
+                    return true;
+                }
+                return false;
             }
-            return false;
         }
 
         public string SelectedFolder

@@ -19,8 +19,10 @@ namespace BrareTra.RALNOTEC.BootstrapUI.Views
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            System.IO.Stream rtfstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("BrareTra.RALNOTEC.BootstrapUI.Resources.licenseagreement.rtf");
-            rtfLicenseAgreement.Selection.Load(rtfstream, DataFormats.Rtf);
+            using (System.IO.Stream rtfstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("BrareTra.RALNOTEC.BootstrapUI.Resources.licenseagreement.rtf"))
+            {
+                rtfLicenseAgreement.Selection.Load(rtfstream, DataFormats.Rtf);
+            }
         }
     }
 }
