@@ -59,10 +59,7 @@ namespace BrareTra.RALNOTEC.BootstrapUI.ViewModels
 
             if (e.Restart == ApplyRestart.RestartRequired || e.Restart == ApplyRestart.RestartInitiated)
             {
-                string mesg;
-                mesg = Resources.Uninstall.RebootDoneMesg;
-
-                if (_messageBoxService.ShowMessage(mesg, System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
+                if (_messageBoxService.ShowMessage(Resources.Uninstall.RebootDoneMesg, System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
                 {
                     e.Result = Result.Restart;
                 }
